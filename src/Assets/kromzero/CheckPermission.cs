@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CheckPermission : MonoBehaviour
+{
+    public static string previousScene;
+}

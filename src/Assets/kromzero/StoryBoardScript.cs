@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class StoryBoardScript : MonoBehaviour
+{
+    public bool transition1;
+    public bool closeStoryBoardPanel;
+}
