@@ -12,7 +12,6 @@ public static class Game
     const int GroundLayer = 8;
 
     public static KromnZero Player;
-    public static GameObject Met;
 
     static void Main()
     {
@@ -54,7 +53,7 @@ public static class Game
                 method.Invoke(Player, words.Skip(2).Select(word => (object)int.Parse(word)).ToArray());
                 break;
             case "trigger":
-                Meet(words[1], words.Length > 2 ? words[2] : words[1]);
+                Meet(words[1], words.ElementAtOrDefault(2));
                 break;
             case "collide":
                 Player.gameObject.SendMessage("OnCollisionEnter2D", new Collision2D(new GameObject(words[1]) { tag = words[1] }));
@@ -72,19 +71,16 @@ public static class Game
     }
 
     // The player meets an object of that tag and name where it stands.
-    public static GameObject Meet(string tag, string name)
+    public static GameObject Meet(string tag, string name = null)
     {
-        Met = new GameObject(name) { tag = tag };
-        Met.transform.position = Player.transform.position;
-        var collider = Met.AddComponent<BoxCollider2D>();
+        var met = new GameObject(name ?? tag) { tag = tag };
+        met.transform.position = Player.transform.position;
+        var collider = met.AddComponent<BoxCollider2D>();
         collider.isTrigger = true;
-        if (tag == "kids" || tag == "Enemy")
-        {
-            Make("Animator", Met).AddComponent<Animator>();
-            Met.AddComponent<BoxCollider2D>().isTrigger = true;
-        }
+        if (tag == "kids" || tag == "Enemy") Make("Animator", met).AddComponent<Animator>();
+        if (tag == "Enemy") met.AddComponent<BoxCollider2D>().isTrigger = true;
         Player.gameObject.SendMessage("OnTriggerEnter2D", collider);
-        return Met;
+        return met;
     }
 
     public static string Screen()
