@@ -2,6 +2,7 @@
 // it, then plays it from commands typed one a line; after each it prints a line of what the screen shows.
 using System;
 using System.Linq;
+using System.Reflection;
 using Spine.Unity;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -39,7 +40,6 @@ public static class Game
     public static string Do(string command)
     {
         var words = command.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        var method = words.Length > 1 ? typeof(KromnZero).GetMethod(words[1]) : null;
         if (!Player && words.FirstOrDefault() != "frames") return "no player in scene " + SceneManager.GetActiveScene().name;
         switch (words.FirstOrDefault())
         {
@@ -49,7 +49,7 @@ public static class Game
             case "key":
                 EngineHost.Frame(Enum.Parse<KeyCode>(words[1]));
                 break;
-            case "click" when method != null:
+            case "click" when typeof(KromnZero).GetMethod(words[1]) is MethodInfo method:
                 method.Invoke(Player, words.Skip(2).Select(word => (object)int.Parse(word)).ToArray());
                 break;
             case "trigger":

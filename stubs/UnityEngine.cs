@@ -56,7 +56,6 @@ namespace UnityEngine
                 GameObject.scene.Remove(gameObject);
                 foreach (var child in gameObject.transform.children.ToArray()) Destroy(child.gameObject);
             }
-            else if (obj is Component component) component.gameObject.components.Remove(component);
         }
 
         internal static void DestroyDue()
