@@ -171,10 +171,8 @@ namespace UnityEngine
     public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
-        Transform parentTransform;
         public Vector3 localPosition;
-
-        public Transform parent => parentTransform;
+        public Transform parent { get; private set; }
 
         public Vector3 position
         {
@@ -187,8 +185,8 @@ namespace UnityEngine
         public void SetParent(Transform newParent)
         {
             var worldPosition = position;
-            parentTransform?.children.Remove(this);
-            parentTransform = newParent;
+            parent?.children.Remove(this);
+            parent = newParent;
             newParent?.children.Add(this);
             position = worldPosition;
         }

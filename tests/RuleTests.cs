@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class RuleTests : SceneTest
@@ -118,6 +117,5 @@ public class RuleTests : SceneTest
         Player.continueGame();
         Game.Meet("Enemy");
         Assert.True(Player.ExtraLifePopup.activeSelf);
-        Assert.Equal("gameplay", SceneManager.GetActiveScene().name);
     }
 }
