@@ -39,8 +39,14 @@ namespace UnityEngine
         public Vector2 offset;
         public Vector2 size = new Vector2(1, 1);
 
-        internal Vector2 Min => new Vector2(transform.position.x + offset.x - size.x / 2, transform.position.y + offset.y - size.y / 2);
-        internal Vector2 Max => new Vector2(transform.position.x + offset.x + size.x / 2, transform.position.y + offset.y + size.y / 2);
+        internal Vector2 Min => Corner(-0.5f);
+        internal Vector2 Max => Corner(0.5f);
+
+        Vector2 Corner(float side)
+        {
+            var at = transform.position;
+            return new Vector2(at.x + offset.x + size.x * side, at.y + offset.y + size.y * side);
+        }
     }
 
     public class Collision2D
@@ -56,7 +62,8 @@ namespace UnityEngine
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) =>
             Boxes().FirstOrDefault(box =>
             {
-                float dx = point.x - Math.Clamp(point.x, box.Min.x, box.Max.x), dy = point.y - Math.Clamp(point.y, box.Min.y, box.Max.y);
+                Vector2 min = box.Min, max = box.Max;
+                float dx = point.x - Math.Clamp(point.x, min.x, max.x), dy = point.y - Math.Clamp(point.y, min.y, max.y);
                 return (layerMask & (1 << box.gameObject.layer)) != 0 && dx * dx + dy * dy <= radius * radius;
             });
 
@@ -74,9 +81,10 @@ namespace UnityEngine
                 var touching = new List<BoxCollider2D>();
                 foreach (var box in solids.Where(box => box.gameObject != body.gameObject))
                 {
-                    if (body.velocity.y <= 0 && to.x >= box.Min.x && to.x <= box.Max.x && to.y <= box.Max.y && from.y >= box.Min.y)
+                    Vector2 min = box.Min, max = box.Max;
+                    if (body.velocity.y <= 0 && to.x >= min.x && to.x <= max.x && to.y <= max.y && from.y >= min.y)
                     {
-                        to.y = box.Max.y;
+                        to.y = max.y;
                         touching.Add(box);
                     }
                 }

@@ -226,7 +226,6 @@ namespace UnityEngine
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static int GetInt(string key) => values.TryGetValue(key, out var v) ? (int)v : 0;
         public static float GetFloat(string key) => values.TryGetValue(key, out var v) ? (float)v : 0;
-        public static string GetString(string key) => values.TryGetValue(key, out var v) ? (string)v : "";
         public static void SetInt(string key, int value) => values[key] = value;
         public static void SetFloat(string key, float value) => values[key] = value;
         public static void SetString(string key, string value) => values[key] = value;
