@@ -275,14 +275,14 @@ public class KromnZero : MonoBehaviour
         if (PlayerPrefs.HasKey("attempts"))
         {
             Debug.Log("Key found");
-            attempts = (PlayerPrefs.GetInt("attempts"));
+            attempts = PlayerPrefs.GetInt("attempts");
             Debug.Log("a1 " + attempts);
         }
 
         else
         {
             PlayerPrefs.SetInt("attempts", 0);
-            attempts = (PlayerPrefs.GetInt("attempts"));
+            attempts = PlayerPrefs.GetInt("attempts");
             Debug.Log("a2 " + attempts);
         }
 
@@ -328,7 +328,7 @@ public class KromnZero : MonoBehaviour
             }
         }
 
-        CollectibleText.text = string.Empty + CollectibleCount.ToString();
+        CollectibleText.text = CollectibleCount.ToString();
 
         if (!jumping)
         {
@@ -1117,7 +1117,7 @@ public class KromnZero : MonoBehaviour
           previousPlatform = currentPlatform;
       }
 
-      currentPlatform = Instantiate(PlatformSets[platformIndex], transform.position + minDistance, Quaternion.identity) as GameObject;
+      currentPlatform = Instantiate(PlatformSets[platformIndex], transform.position + minDistance, Quaternion.identity);
 
       if (previousPlatform != null)
       {
