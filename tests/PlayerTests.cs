@@ -37,7 +37,7 @@ public abstract class SceneTest
     }
 }
 
-public class JobTests : SceneTest
+public class PlayerTests : SceneTest
 {
     [Fact]
     public void StartHidesThePanelsAndAppliesTheSavedSettings()
